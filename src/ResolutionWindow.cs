@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace FENVENIA.PerformanceDebugger.Windows
+{
+    public class ResolutionWindow : BaseWindow
+    {
+        Vector2 size = new Vector2(200, 500);
+
+        List<Vector2> resolutions = new List<Vector2>();
+
+        private bool fullScreen;
+
+        protected override Vector2 WindowSize()
+        {
+            return size;
+        }
+
+        protected override void DoStart()
+        {
+            for (int i = 0; i < Display.displays.Length; i++)
+            {
+                resolutions.Add(new Vector2(Display.displays[i].renderingWidth, Display.displays[i].renderingHeight));
+            }
+
+            fullScreen = Screen.fullScreen;
+        }
+
+        protected override void PrintWindow()
+        {
+            GUILayout.BeginVertical();
+            for (int i = 0; i < resolutions.Count; i++)
+            {
+                Vector2 toUpdate = resolutions[i];
+                GUILayout.BeginHorizontal(GUI.skin.box);
+
+                GUILayout.Label("Width: ");
+                toUpdate.x = int.Parse(GUILayout.TextArea(toUpdate.x.ToString()));
+
+                GUILayout.Label("Height: ");
+                toUpdate.y = int.Parse(GUILayout.TextArea(toUpdate.y.ToString()));
+
+                GUILayout.EndHorizontal();
+
+                resolutions[i] = toUpdate;
+            }
+            
+            fullScreen = GUILayout.Toggle(fullScreen, "FullScreen");
+
+            if (GUILayout.Button("Set Resolution"))
+            {
+                SetResolution();
+            }
+
+            GUILayout.EndVertical();
+        }
+
+        void SetResolution()
+        {
+            for (int i = 0; i < Display.displays.Length; i++)
+            {
+                Display.displays[i].Activate((int)resolutions[i].x, (int)resolutions[i].y, 50);
+            }
+        }
+    }
+}
