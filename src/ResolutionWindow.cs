@@ -57,6 +57,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
         void SetResolution()
         {
+            Screen.fullScreen = fullScreen;
             for (int i = 0; i < Display.displays.Length; i++)
             {
                 Display.displays[i].Activate((int)resolutions[i].x, (int)resolutions[i].y, 50);
