@@ -5,12 +5,16 @@ using System.Linq;
 using FENVENIA.PerformanceDebugger.Utils;
 using FENVENIA.PerformanceDebugger.Windows;
 using UnityEngine;
+using Zenject;
 
 namespace FENVENIA.PerformanceDebugger
 {
     public class PerformanceDebuggerManager : MonoBehaviour
     {
         #region Private Fields
+        [Inject]
+        private DiContainer container;
+
         public const string LayoutFile = "PerformanceDebuggerLayout.json";
 
         private Dictionary<WindowsID.Id, BaseWindow> openWindows = new Dictionary<WindowsID.Id, BaseWindow>();
@@ -92,7 +96,7 @@ namespace FENVENIA.PerformanceDebugger
 
         private void Open(WindowsID.Id id, Rect rect)
         {
-            var window = (BaseWindow)new GameObject(id.ToString()).AddComponent(WindowsID.WindowType(id));
+            var window = (BaseWindow)container.InstantiateComponent(WindowsID.WindowType(id), new GameObject(id.ToString()));
             window.windowIndex = (int)id;
             window.windowPosition = rect;
             openWindows[id] = window;

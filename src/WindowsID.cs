@@ -7,7 +7,7 @@ namespace FENVENIA.PerformanceDebugger.Utils
 {
     public static class WindowsID
     {
-        public enum Id { RenderSettings, Resolution, Scenes, Save }
+        public enum Id { RenderSettings, Resolution, Scenes, Save, RG31Ignition, Rearviews, Registry, RewiredInput, SpecialScreen }
 
         private static readonly Dictionary<Id, Type> windows = new Dictionary<Id, Type>
         {
@@ -15,6 +15,11 @@ namespace FENVENIA.PerformanceDebugger.Utils
             { Id.Resolution, typeof(ResolutionWindow) },
             { Id.Scenes, typeof(ScenesWindow) },
             { Id.Save, typeof(SaveWindow) },
+            { Id.RG31Ignition, typeof(RG31IgnitionDebugWindow) },
+            { Id.Rearviews, typeof(RearviewsWindow) },
+            { Id.Registry, typeof(RegistryWindow) },
+            { Id.RewiredInput, typeof(RewiredInputDebugWindow) },
+            { Id.SpecialScreen, typeof(SpecialScreenWindow) },
         };
 
         public static Id[] AllIds()

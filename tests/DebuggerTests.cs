@@ -6,9 +6,9 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class DebuggerTests
+public abstract class SceneTest
 {
-    public DebuggerTests()
+    protected SceneTest()
     {
         Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
         Scene.Build();
@@ -20,7 +20,10 @@ public class DebuggerTests
         foreach (string line in lines) { frame = PlayerLoop.RunFrame(line); }
         return frame;
     }
+}
 
+public class DebuggerTests : SceneTest
+{
     [Fact]
     public void EachWindowOpensFromTheMenuAndCloses()
     {

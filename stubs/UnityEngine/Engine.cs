@@ -29,6 +29,7 @@ namespace UnityEngine
             foreach (var behaviour in Running()) { Send(behaviour, "OnGUI"); }
             foreach (var obj in toDestroy.ToList()) { End(obj); }
             toDestroy.Clear();
+            Camera.PrintAll();
             return frame.ToString();
         }
 

@@ -1,0 +1,7 @@
+public static class ObjectUtil
+{
+    public static bool IsNull(UnityEngine.Object obj)
+    {
+        return !obj;
+    }
+}
