@@ -4,4 +4,9 @@ public static class ObjectUtil
     {
         return !obj;
     }
+
+    public static bool IsNotNull(this UnityEngine.Object obj)
+    {
+        return obj;
+    }
 }

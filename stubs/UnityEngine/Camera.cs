@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's cameras and layer names; each frame prints every camera on or off.
-using System.Linq;
+// Stand-in for the Unity engine's cameras, renderers and layer names; each frame prints every camera and renderer on or off.
 
 namespace UnityEngine
 {
@@ -9,13 +8,22 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;
 
-        internal static void PrintAll()
-        {
-            foreach (Camera camera in GameObject.all.SelectMany(go => go.components).OfType<Camera>())
-            {
-                PlayerLoop.Print($"camera {camera.name} {(camera.enabled ? "on" : "off")}");
-            }
-        }
+        internal override string Shown => $"camera {name} {(enabled ? "on" : "off")}";
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled { get; set; } = true;
+
+        internal override string Shown => $"renderer {name} {(enabled ? "on" : "off")} at {transform.localPosition}";
+    }
+
+    public class LineRenderer : Renderer
+    {
+    }
+
+    public class MeshRenderer : Renderer
+    {
     }
 
     public static class LayerMask

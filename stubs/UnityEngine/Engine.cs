@@ -25,11 +25,15 @@ namespace UnityEngine
                 started.Add(behaviour);
                 Send(behaviour, "Start");
             }
+            UI.Selectable.ReadInput(input);
             foreach (var behaviour in Running()) { Send(behaviour, "Update"); }
             foreach (var behaviour in Running()) { Send(behaviour, "OnGUI"); }
             foreach (var obj in toDestroy.ToList()) { End(obj); }
             toDestroy.Clear();
-            Camera.PrintAll();
+            foreach (string shown in GameObject.all.SelectMany(go => go.components).Select(c => c.Shown).Where(s => s != null).ToList())
+            {
+                Print(shown);
+            }
             return frame.ToString();
         }
 
@@ -44,6 +48,7 @@ namespace UnityEngine
             obj.destroyed = true;
             if (obj is GameObject go)
             {
+                go.transform.children.ToList().ForEach(child => End(child.gameObject));
                 go.components.ToList().ForEach(End);
                 GameObject.all.Remove(go);
                 return;

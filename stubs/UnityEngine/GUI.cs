@@ -224,6 +224,16 @@ namespace UnityEngine
 
     public static class GUIUtility
     {
-        public static string systemCopyBuffer { get; set; }
+        private static string copyBuffer;
+
+        public static string systemCopyBuffer
+        {
+            get => copyBuffer;
+            set
+            {
+                copyBuffer = value;
+                PlayerLoop.Print("clipboard: " + value);
+            }
+        }
     }
 }

@@ -9,7 +9,9 @@ namespace UnityEngine
     {
         internal bool destroyed;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
+
+        internal virtual string Shown => null;
 
         public static implicit operator bool(Object obj)
         {
@@ -19,6 +21,11 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             PlayerLoop.toDestroy.Add(obj);
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            PlayerLoop.End(obj);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -38,7 +45,7 @@ namespace UnityEngine
         {
             this.name = name;
             all.Add(this);
-            transform = AddComponent<Transform>();
+            AddComponent<Transform>();
         }
 
         public T AddComponent<T>() where T : Component
@@ -50,7 +57,8 @@ namespace UnityEngine
         {
             var component = (Component)Activator.CreateInstance(type);
             component.gameObject = this;
-            component.name = name;
+            components.Remove(component is Transform ? transform : null);
+            transform = component as Transform ?? transform;
             components.Add(component);
             if (component is MonoBehaviour behaviour) { PlayerLoop.toStart.Add(behaviour); }
             return component;
@@ -66,16 +74,50 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
 
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
+
         public Transform transform => gameObject.transform;
 
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
         }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return gameObject.components.OfType<T>().Concat(transform.children.SelectMany(child => child.GetComponentsInChildren<T>())).ToArray();
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return GetComponentsInChildren<T>().FirstOrDefault();
+        }
     }
 
     public class Transform : Component
     {
+        private Transform parentTransform;
+        internal readonly List<Transform> children = new List<Transform>();
+
+        public Vector3 localPosition { get; set; }
+
+        public Transform parent
+        {
+            get => parentTransform;
+            set
+            {
+                parentTransform?.children.Remove(this);
+                parentTransform = value;
+                value?.children.Add(this);
+            }
+        }
+    }
+
+    public class RectTransform : Transform
+    {
+        public Rect rect { get; set; }
+
+        internal override string Shown => rect.width > 0 ? $"| {name} at {localPosition}" : null;
     }
 
     public class Behaviour : Component
