@@ -30,7 +30,7 @@ namespace UnityEngine
             foreach (var behaviour in Running()) { Send(behaviour, "OnGUI"); }
             foreach (var obj in toDestroy.ToList()) { End(obj); }
             toDestroy.Clear();
-            foreach (string shown in GameObject.all.SelectMany(go => go.components).Select(c => c.Shown).Where(s => s != null).ToList())
+            foreach (string shown in GameObject.AllComponents().Select(c => c.Shown).Where(s => s != null))
             {
                 Print(shown);
             }
@@ -65,8 +65,7 @@ namespace UnityEngine
 
         private static List<MonoBehaviour> Running()
         {
-            return GameObject.all.ToList().SelectMany(go => go.components.ToList()).OfType<MonoBehaviour>()
-                .Where(b => started.Contains(b) && b.enabled).ToList();
+            return GameObject.AllComponents().OfType<MonoBehaviour>().Where(b => started.Contains(b) && b.enabled).ToList();
         }
 
         private static void Send(MonoBehaviour behaviour, string message)

@@ -30,7 +30,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return GameObject.all.SelectMany(go => go.components).OfType<T>().FirstOrDefault(c => c);
+            return GameObject.AllComponents().OfType<T>().FirstOrDefault(c => c);
         }
     }
 
@@ -38,6 +38,11 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> all = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
+
+        internal static List<Component> AllComponents()
+        {
+            return all.ToList().SelectMany(go => go.components.ToList()).ToList();
+        }
 
         public Transform transform { get; private set; }
 

@@ -100,7 +100,7 @@ namespace Zenject
                 installer.Container = Container;
                 installer.InstallBindings();
             }
-            GameObject.all.SelectMany(go => go.components).OfType<MonoBehaviour>().ToList().ForEach(Container.Inject);
+            GameObject.AllComponents().OfType<MonoBehaviour>().ToList().ForEach(Container.Inject);
         }
     }
 }
