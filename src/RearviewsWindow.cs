@@ -113,10 +113,16 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 GUILayout.BeginHorizontal();
 
                 GUILayout.Label("Near: ");
-                nearClipPlane[i] = Single.Parse(GUILayout.TextArea(nearClipPlane[i].ToString()));
+                if (Single.TryParse(GUILayout.TextArea(nearClipPlane[i].ToString()), out float near))
+                {
+                    nearClipPlane[i] = near;
+                }
 
                 GUILayout.Label("Far: ");
-                farClipPlane[i] = Single.Parse(GUILayout.TextArea(farClipPlane[i].ToString()));
+                if (Single.TryParse(GUILayout.TextArea(farClipPlane[i].ToString()), out float far))
+                {
+                    farClipPlane[i] = far;
+                }
 
                 if (GUILayout.Button("Set", GUILayout.Width(30)))
                 {

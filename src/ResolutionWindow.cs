@@ -35,10 +35,16 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 GUILayout.BeginHorizontal(GUI.skin.box);
 
                 GUILayout.Label("Width: ");
-                toUpdate.x = int.Parse(GUILayout.TextArea(toUpdate.x.ToString()));
+                if (int.TryParse(GUILayout.TextArea(toUpdate.x.ToString()), out int width))
+                {
+                    toUpdate.x = width;
+                }
 
                 GUILayout.Label("Height: ");
-                toUpdate.y = int.Parse(GUILayout.TextArea(toUpdate.y.ToString()));
+                if (int.TryParse(GUILayout.TextArea(toUpdate.y.ToString()), out int height))
+                {
+                    toUpdate.y = height;
+                }
 
                 GUILayout.EndHorizontal();
 

@@ -55,6 +55,7 @@ public class DebuggerTests : SceneTest
         string frame = Run("click Open Resolution", "");
         Assert.Contains("{1: 1920}", frame);
         Assert.Contains("{4: 720}", frame);
+        Assert.Contains("[Set Resolution]", Run("type 2 "));
         Run("type 1 1600", "type 4 600", "click FullScreen", "click Set Resolution");
         Assert.Equal(1600, Display.displays[0].renderingWidth);
         Assert.Equal(600, Display.displays[1].renderingHeight);

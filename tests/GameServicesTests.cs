@@ -59,6 +59,7 @@ public class GameServicesTests : SceneTest
         Assert.Contains("camera MainCamera on", frame);
         Assert.Contains("camera RearviewRight on", Run("click Enable Cameras"));
 
+        Assert.Contains("[Set]", Run("type 1 0,5x"));
         Assert.Contains("ClipPlanes: Near: 0,3 Far: 500", Run("type 2 500", "click Set", ""));
         Assert.Contains("= Layers RearviewRight =", Run("click Layers >>#2", ""));
         Assert.Contains("[ ] Water", Run("click Water", ""));
