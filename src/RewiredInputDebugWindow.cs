@@ -173,7 +173,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
         List<InputAction> GetActionsByType(InputActionType actionType)
         {
             var list = ReInput.mapping.Actions
-                .Where(inputAccion => inputAccion.type == actionType)
+                .Where(inputAction => inputAction.type == actionType)
                 .OrderBy(inputAction => inputAction.categoryId)
                 .ThenByDescending(inputAction => inputAction.name)
                 .ToList();

@@ -136,13 +136,13 @@ namespace TrainingManager {
     }
 
     public void SetEntityFromDropDownSelection() {
-      string entityNameFromDropDow = entityDropdown.options[entityDropdown.value].text;
+      string entityNameFromDropDown = entityDropdown.options[entityDropdown.value].text;
 
-      bool entityNameFromDropDowIsDifferentFromSelected =
-        PrefabNameFromId(entityNameFromDropDow) != _frManager.GetSelectedRoute()._character.gameObject.name;
+      bool entityNameFromDropDownIsDifferentFromSelected =
+        PrefabNameFromId(entityNameFromDropDown) != _frManager.GetSelectedRoute()._character.gameObject.name;
 
-      if (!string.IsNullOrEmpty(entityNameFromDropDow) && entityNameFromDropDowIsDifferentFromSelected) {
-        SetEntityName(PrefabNameFromId(entityNameFromDropDow));
+      if (!string.IsNullOrEmpty(entityNameFromDropDown) && entityNameFromDropDownIsDifferentFromSelected) {
+        SetEntityName(PrefabNameFromId(entityNameFromDropDown));
       }
     }
 
@@ -176,8 +176,8 @@ namespace TrainingManager {
 
     public void SetForcedSpeed() {
       if (!string.IsNullOrEmpty(forcedSpeedInputField.text)) {
-        string kmhSeed = forcedSpeedInputField.text.Replace('.', ',');
-        SetForcedSpeed(Single.Parse(kmhSeed));
+        string kmhSpeed = forcedSpeedInputField.text.Replace('.', ',');
+        SetForcedSpeed(Single.Parse(kmhSpeed));
       }
     }
 
@@ -299,10 +299,10 @@ namespace TrainingManager {
 
     public void SubstractUnitToBrakeIntensity() {
       if (!string.IsNullOrEmpty(brakeIntensityInputField.text)) {
-        double incrementedValue = Math.Round(Double.Parse(brakeIntensityInputField.text) - 1f, 0,
+        double decrementedValue = Math.Round(Double.Parse(brakeIntensityInputField.text) - 1f, 0,
           MidpointRounding.AwayFromZero);
-        incrementedValue = incrementedValue < 0f ? 0f : incrementedValue;
-        SetBrakeIntensity((float) incrementedValue);
+        decrementedValue = decrementedValue < 0f ? 0f : decrementedValue;
+        SetBrakeIntensity((float) decrementedValue);
       } else {
         SetBrakeIntensity(0);
       }
@@ -351,8 +351,8 @@ namespace TrainingManager {
       }
     }
 
-    private void SetField(InputFieldType type, Toggle fromWhomFieldDependsToggle, bool asToggleVale) {
-      bool setAs = asToggleVale ? fromWhomFieldDependsToggle.isOn : !fromWhomFieldDependsToggle.isOn;
+    private void SetField(InputFieldType type, Toggle fromWhomFieldDependsToggle, bool asToggleValue) {
+      bool setAs = asToggleValue ? fromWhomFieldDependsToggle.isOn : !fromWhomFieldDependsToggle.isOn;
       GetField(type).interactable = setAs;
       foreach (TextMeshProUGUI label in GetField(type).gameObject.transform.parent
                  .GetComponentsInChildren<TextMeshProUGUI>()) {
@@ -367,8 +367,8 @@ namespace TrainingManager {
       }
     }
     
-    private void SetDropdownField(TMP_Dropdown dropdown, Toggle fromWhomFieldDependsToggle, bool asToggleVale, Image arrowImage) {
-      bool setAs = asToggleVale ? fromWhomFieldDependsToggle.isOn : !fromWhomFieldDependsToggle.isOn;
+    private void SetDropdownField(TMP_Dropdown dropdown, Toggle fromWhomFieldDependsToggle, bool asToggleValue, Image arrowImage) {
+      bool setAs = asToggleValue ? fromWhomFieldDependsToggle.isOn : !fromWhomFieldDependsToggle.isOn;
       dropdown.interactable = setAs;
       foreach (TextMeshProUGUI label in dropdown.gameObject.transform.parent
                  .GetComponentsInChildren<TextMeshProUGUI>()) {
@@ -388,8 +388,8 @@ namespace TrainingManager {
       arrowImage.color = GetColor(TextType.label, setAs);
     }
 
-    private void SetField(ToggleFieldType type, Toggle fromWhomFieldDependsToggle, bool asToggleVale) {
-      bool setAs = asToggleVale ? fromWhomFieldDependsToggle.isOn : !fromWhomFieldDependsToggle.isOn;
+    private void SetField(ToggleFieldType type, Toggle fromWhomFieldDependsToggle, bool asToggleValue) {
+      bool setAs = asToggleValue ? fromWhomFieldDependsToggle.isOn : !fromWhomFieldDependsToggle.isOn;
       GetField(type).interactable = setAs;
       GetField(type).graphic.color = GetColor(TextType.label, setAs);
       GetField(type).gameObject.transform.parent.GetComponentInChildren<TextMeshProUGUI>().color =
@@ -506,8 +506,8 @@ namespace TrainingManager {
       SetDropdownField(entityDropdown, !IsInnerNode, dropdownArrowImage);
 
       //INTERACTABLE initialSpeedInputField ONLY IF !IsInnerNode && NOT forceSpeedToggle.isOn && NOT passiveToggle.isOn
-      bool intialSpeedInteratble = !IsInnerNode & !passiveToggle.isOn & !forceSpeedToggle.isOn;
-      SetField(InputFieldType.initialSpeedInputField, intialSpeedInteratble);
+      bool initialSpeedInteractable = !IsInnerNode & !passiveToggle.isOn & !forceSpeedToggle.isOn;
+      SetField(InputFieldType.initialSpeedInputField, initialSpeedInteractable);
 
       //INTERACTABLE LOOP TOGGLE IF NOT InnerNode
       SetField(ToggleFieldType.loopToggle, !IsInnerNode);
