@@ -172,13 +172,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
         List<InputAction> GetActionsByType(InputActionType actionType)
         {
-            var list = ReInput.mapping.Actions
+            return ReInput.mapping.Actions
                 .Where(inputAction => inputAction.type == actionType)
                 .OrderBy(inputAction => inputAction.categoryId)
                 .ThenByDescending(inputAction => inputAction.name)
                 .ToList();
-
-            return list;
         }
 
         float GetAxis(int id)
