@@ -472,7 +472,7 @@ namespace TrainingManager {
       SetDropdownField(entityDropdown, passiveToggle, innerNodeAndNotPassiveNode, dropdownArrowImage);
       
 
-      bool isPerson = entitytypeDropdown.value != 1 && !passiveToggle.isOn;
+      bool isPerson = entitytypeDropdown.value != (int) RouteCreator.AssetType.vehicle && !passiveToggle.isOn;
       SetField(ToggleFieldType.lightsToggle, passiveToggle, isPerson);
       SetField(ToggleFieldType.backwardsToggle, passiveToggle, isPerson);
 
@@ -536,7 +536,7 @@ namespace TrainingManager {
       routeNameInputField.text = _underEditionRoute.routeData.name;
       
       int CharacterTypeIndex = (int) _frManager.GetSelectedRoute()._character.type;
-      CharacterTypeIndex = CharacterTypeIndex == (int) RouteCreator.AssetType.logsimVehicle ? 1 : CharacterTypeIndex;
+      CharacterTypeIndex = CharacterTypeIndex == (int) RouteCreator.AssetType.logsimVehicle ? (int) RouteCreator.AssetType.vehicle : CharacterTypeIndex;
       entitytypeDropdown.value = CharacterTypeIndex;
       entityDropdown.value = IndexFromPrefabName();
 
